@@ -1,6 +1,5 @@
 namespace DrateRio
 {
-	using DrateRio.AttributeClasses;
 	using DrateRio.EInterface;
 	using DrateRio.DynamicBone;
 	using DrateRio.Helper;

@@ -69,9 +69,14 @@ namespace DrateRio
 
         internal IK.MotionEditorIK motionEditorIK;
 
+        void Awake()
+        {
+            // Created here, so it exists before Start, Update and OnDestroy use it.
+            MorpherPlayer = new MorpherPlayer(this);
+        }
+
         void Start()
         {
-            // MorpherPlayer must be assigned before Start and Update run, or these calls throw.
             MorpherPlayer.Start();
         }
 

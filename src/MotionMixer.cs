@@ -154,11 +154,13 @@ namespace DrateRio
 
         internal void OnDestory()
         {
+            // The layer-weight fade reads Datas and Param, so it stops before they are dropped; a
+            // cross-fade of the clips keeps going until its own time runs out.
+            if (EnableCoroutine != null) { Datas.StopCoroutine(EnableCoroutine); }
+
             Param = null;
             Datas = null;
 
-            // Only the references are dropped; coroutines still running keep going until their own
-            // time runs out.
             EnableCoroutine = null;
             FadeCoroutine = null;
         }
