@@ -17,7 +17,7 @@ namespace DrateRio.IK
         };
 
         private Animator animator;
-        private Transform[] bones = new Transform[BoneNames.Length];
+        private readonly Transform[] bones = new Transform[BoneNames.Length];
         private bool isEditing;
         private bool isPaused;
 

@@ -7,6 +7,7 @@ namespace UnityEngine.Playables
 {
     public enum DirectorUpdateMode
     {
+        // Unity's value, so that a graph whose mode was never set does not follow game time.
         GameTime = 1
     }
 
