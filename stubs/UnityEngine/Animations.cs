@@ -63,16 +63,16 @@ namespace UnityEngine.Animations
 
     public struct AnimationPlayableOutput
     {
-        internal PlayableHandle source;
-
         public static AnimationPlayableOutput Create(PlayableGraph graph, string name, Animator target)
         {
             return new AnimationPlayableOutput();
         }
 
+        /// <summary>
+        /// No effect here, since no pose reaches the Animator.
+        /// </summary>
         public void SetSourcePlayable<V>(V playable) where V : struct, IPlayable
         {
-            source = playable.GetHandle();
         }
     }
 }
