@@ -511,7 +511,7 @@ namespace DrateRio
 				// The capsule builder runs once per agent. Each run reuses the same capsules and
 				// resets them to the fixed sizes, so every chain gets the same set. StartBeard
 				// resizes those same capsules again.
-				agent.AddDynamicBoneColliderRange(AdDynamicBoneodyCollider(datas));
+				agent.AddDynamicBoneColliderRange(AddDynamicBodyCollider(datas));
 			});
 
 			return true;
@@ -530,7 +530,7 @@ namespace DrateRio
 			GetBeardDynamicBone(datas).Foreach((agent) =>
 			{
 				agent.StartDynamicBone();
-				agent.AddDynamicBoneColliderRange(AdDynamicBoneodyCollider(datas));
+				agent.AddDynamicBoneColliderRange(AddDynamicBodyCollider(datas));
 			});
 
 			return true;
@@ -609,7 +609,7 @@ namespace DrateRio
 		/// <summary>
 		/// DynamicBodyColliderを作成して返す
 		/// </summary>
-		private static DynamicBoneColliderBaseAgent[] AdDynamicBoneodyCollider(MotionDatas datas)
+		private static DynamicBoneColliderBaseAgent[] AddDynamicBodyCollider(MotionDatas datas)
 		{
 			List<DynamicBoneColliderBaseAgent> colliders = new List<DynamicBoneColliderBaseAgent>();
 
