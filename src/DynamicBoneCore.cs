@@ -16,7 +16,7 @@ namespace DrateRio
 	public static class DynamicBoneCore
 	{
 		/// <summary>
-		/// DynaimcBoneの初期化
+		/// DynamicBoneの初期化
 		/// </summary>
 		public static bool Init(MotionDatas datas)
 		{
@@ -55,7 +55,7 @@ namespace DrateRio
 				{
 					// The returned collider is dropped, and colliders are never added to
 					// datas.DynamicBones.
-					DynamicBoneColiderPacking(datas, dynamicBoneCollider[i]);
+					DynamicBoneColliderPacking(datas, dynamicBoneCollider[i]);
 				}
 			}
 
@@ -81,9 +81,9 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynamicBoneColiderの詰め替え処理
+		/// DynamicBoneColliderの詰め替え処理
 		/// </summary>
-		private static DynamicBoneColliderBaseAgent DynamicBoneColiderPacking(MotionDatas datas, DrateRio.DynamicBone.Native.DynamicBoneColliderBase dynamicBoneColliderBase)
+		private static DynamicBoneColliderBaseAgent DynamicBoneColliderPacking(MotionDatas datas, DrateRio.DynamicBone.Native.DynamicBoneColliderBase dynamicBoneColliderBase)
 		{
 			// The exact type is compared, so a subclass of any listed type falls through and
 			// returns null.
@@ -92,22 +92,22 @@ namespace DrateRio
 			// CapsuleCollider
 			if(type == typeof(DrateRio.DynamicBone.Native.DynamicBoneCollider))
 			{
-				DynamicBoneColliderBaseAgent newDynamicBoneColiderBase = dynamicBoneColliderBase.gameObject.AddComponent<DrateRio.DynamicBone.DynamicBoneCollider>();
-				newDynamicBoneColiderBase.DynamicBonePacking(dynamicBoneColliderBase);
+				DynamicBoneColliderBaseAgent newDynamicBoneColliderBase = dynamicBoneColliderBase.gameObject.AddComponent<DrateRio.DynamicBone.DynamicBoneCollider>();
+				newDynamicBoneColliderBase.DynamicBonePacking(dynamicBoneColliderBase);
 
 				Component.Destroy(dynamicBoneColliderBase);
 
-				return newDynamicBoneColiderBase;
+				return newDynamicBoneColliderBase;
 			}
 			// PanelCollider
 			else if(type == typeof(DrateRio.DynamicBone.Native.DynamicBonePlaneCollider))
 			{
-				DynamicBoneColliderBaseAgent newDynamicBoneColiderBase = dynamicBoneColliderBase.gameObject.AddComponent<DrateRio.DynamicBone.DynamicBoneColliderPanel>();
-				newDynamicBoneColiderBase.DynamicBonePacking(dynamicBoneColliderBase);
+				DynamicBoneColliderBaseAgent newDynamicBoneColliderBase = dynamicBoneColliderBase.gameObject.AddComponent<DrateRio.DynamicBone.DynamicBoneColliderPanel>();
+				newDynamicBoneColliderBase.DynamicBonePacking(dynamicBoneColliderBase);
 
 				Component.Destroy(dynamicBoneColliderBase);
 
-				return newDynamicBoneColiderBase;
+				return newDynamicBoneColliderBase;
 			}
 			// 既にこのスクリプトにセット済み
 			else if(type == typeof(DrateRio.DynamicBone.DynamicBoneCollider)
@@ -123,7 +123,7 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneを探して返す
+		/// DynamicBoneを探して返す
 		/// </summary>
 		private static DynamicBoneAgent GetDynamicBone(Transform transform)
 		{
@@ -136,16 +136,16 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneを探して返す
+		/// DynamicBoneを探して返す
 		/// </summary>
-		private static DynamicBoneAgent GetDynamicBone(GameObject gamebject)
+		private static DynamicBoneAgent GetDynamicBone(GameObject gameobject)
 		{
-			if(gamebject == null)
+			if(gameobject == null)
 			{
 				return null;
 			}
 
-			var dynamicBone = gamebject.GetComponent<DynamicBoneAgent>();
+			var dynamicBone = gameobject.GetComponent<DynamicBoneAgent>();
 			if(dynamicBone != null)
 			{
 				return dynamicBone;
@@ -154,10 +154,10 @@ namespace DrateRio
 			// If the object itself has no agent, this falls back to the nearest MotionDatas above
 			// it and to an agent whose Root is this transform. That agent may live on another
 			// object.
-			var datas = gamebject.GetComponentInParent<MotionDatas>();
+			var datas = gameobject.GetComponentInParent<MotionDatas>();
 			if(datas != null)
 			{
-				dynamicBone = datas.DynamicBones.Find(DynamicBone => DynamicBone.Root == gamebject.transform);
+				dynamicBone = datas.DynamicBones.Find(agent => agent.Root == gameobject.transform);
 				return dynamicBone;
 			}
 
@@ -167,7 +167,7 @@ namespace DrateRio
 
 
 		/// <summary>
-		/// DynaimcBoneColiderを探して返す
+		/// DynamicBoneColliderを探して返す
 		/// </summary>
 		private static DynamicBoneColliderBaseAgent GetDynamicBoneCollider(Transform transform)
 		{
@@ -180,20 +180,20 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneColiderを探して返す
+		/// DynamicBoneColliderを探して返す
 		/// </summary>
-		private static DynamicBoneColliderBaseAgent GetDynamicBoneCollider(GameObject gamebject)
+		private static DynamicBoneColliderBaseAgent GetDynamicBoneCollider(GameObject gameobject)
 		{
-			if(gamebject == null)
+			if(gameobject == null)
 			{
 				return null;
 			}
 
-			return gamebject.GetComponent<DynamicBoneColliderBaseAgent>();
+			return gameobject.GetComponent<DynamicBoneColliderBaseAgent>();
 		}
 
 		/// <summary>
-		/// DynaimcBoneを探して返す。なければ追加する
+		/// DynamicBoneを探して返す。なければ追加する
 		/// </summary>
 		private static DynamicBoneAgent AddDynamicBone(this Transform transform)
 		{
@@ -206,7 +206,7 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneを探して返す。なければ追加する
+		/// DynamicBoneを探して返す。なければ追加する
 		/// </summary>
 		private static DynamicBoneAgent AddDynamicBone(this GameObject gameobject)
 		{
@@ -238,7 +238,7 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneColliderCapsuleを探して返す。なければ追加する
+		/// DynamicBoneColliderCapsuleを探して返す。なければ追加する
 		/// </summary>
 		private static DynamicBoneColliderAgent AddDynamicBoneColliderCapsule(this Transform transform)
 		{
@@ -251,7 +251,7 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneColliderCapsuleを探して返す。なければ追加する
+		/// DynamicBoneColliderCapsuleを探して返す。なければ追加する
 		/// </summary>
 		private static DynamicBoneColliderAgent AddDynamicBoneColliderCapsule(this GameObject gameobject)
 		{
@@ -274,7 +274,7 @@ namespace DrateRio
 				}
 				else
 				{
-					(dynamicBone as DynamicBoneColliderBaseAgent).Destory();
+					(dynamicBone as DynamicBoneColliderBaseAgent).Destroy();
 					dynamicBone = null;
 				}
 			}
@@ -288,23 +288,23 @@ namespace DrateRio
 		}
 
 		/// <summary>
-		/// DynaimcBoneColliderPanelを探して返す。なければ追加する
+		/// DynamicBoneColliderPanelを探して返す。なければ追加する
 		/// </summary>
-		private static DynamicBoneColliderPanelAgnet AddDynamicBoneColliderPanle(this Transform transform)
+		private static DynamicBoneColliderPanelAgent AddDynamicBoneColliderPanel(this Transform transform)
 		{
 			if(transform == null)
 			{
 				return null;
 			}
 
-			return AddDynamicBoneColliderPanle(transform.gameObject);
+			return AddDynamicBoneColliderPanel(transform.gameObject);
 		}
 
 
 		/// <summary>
-		/// DynaimcBoneColliderPanelを探して返す。なければ追加する
+		/// DynamicBoneColliderPanelを探して返す。なければ追加する
 		/// </summary>
-		private static DynamicBoneColliderPanelAgnet AddDynamicBoneColliderPanle(this GameObject gameobject)
+		private static DynamicBoneColliderPanelAgent AddDynamicBoneColliderPanel(this GameObject gameobject)
 		{
 			if(gameobject == null)
 			{
@@ -320,11 +320,11 @@ namespace DrateRio
 				// panel.
 				if(type == typeof(DrateRio.DynamicBone.DynamicBoneColliderPanel))
 				{
-					return dynamicBone as DynamicBoneColliderPanelAgnet;
+					return dynamicBone as DynamicBoneColliderPanelAgent;
 				}
 				else
 				{
-					(dynamicBone as DynamicBoneColliderBaseAgent).Destory();
+					(dynamicBone as DynamicBoneColliderBaseAgent).Destroy();
 					dynamicBone = null;
 				}
 			}
@@ -334,7 +334,7 @@ namespace DrateRio
 				dynamicBone = gameobject.AddComponent<DrateRio.DynamicBone.DynamicBoneColliderPanel>();
 			}
 
-			return dynamicBone as DynamicBoneColliderPanelAgnet;
+			return dynamicBone as DynamicBoneColliderPanelAgent;
 		}
 
 		/// <summary>

@@ -27,7 +27,7 @@ namespace DrateRio.DynamicBone
 			}
 		}
 
-		public void Destory()
+		public void Destroy()
 		{
 			Destroy(this);
 		}

@@ -5,7 +5,7 @@ namespace DrateRio.DynamicBone
 	/// <summary>
 	/// The project's plane collider over the native one.
 	/// </summary>
-	public class DynamicBoneColliderPanel : Native.DynamicBonePlaneCollider, DynamicBoneColliderPanelAgnet
+	public class DynamicBoneColliderPanel : Native.DynamicBonePlaneCollider, DynamicBoneColliderPanelAgent
 	{
 		public void DynamicBonePacking(Native.DynamicBoneColliderBase dynamicBoneColliderBase)
 		{
@@ -14,7 +14,7 @@ namespace DrateRio.DynamicBone
 			bound = dynamicBoneColliderBase.bound;
 		}
 
-		public void Destory()
+		public void Destroy()
 		{
 			Destroy(this);
 		}

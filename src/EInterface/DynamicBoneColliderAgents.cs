@@ -16,7 +16,7 @@ namespace DrateRio.EInterface
 		/// <summary>
 		/// Removes the collider component.
 		/// </summary>
-		void Destory();
+		void Destroy();
 	}
 
 	/// <summary>
@@ -34,7 +34,7 @@ namespace DrateRio.EInterface
 	/// <summary>
 	/// A plane collider.
 	/// </summary>
-	public interface DynamicBoneColliderPanelAgnet : DynamicBoneColliderBaseAgent
+	public interface DynamicBoneColliderPanelAgent : DynamicBoneColliderBaseAgent
 	{
 	}
 }
