@@ -31,11 +31,11 @@ namespace DrateRio
             }
         }
 
-        internal void OnDestory()
+        internal void OnDestroy()
         {
             if (Datas.MorpherMotionMixer != null)
             {
-                Datas.MorpherMotionMixer.OnDestory();
+                Datas.MorpherMotionMixer.OnDestroy();
                 Datas.MorpherMotionMixer = null;
             }
 

@@ -100,7 +100,7 @@ namespace DrateRio
             {
                 foreach (var mixer in MixerList)
                 {
-                    mixer.Value.OnDestory();
+                    mixer.Value.OnDestroy();
                 }
 
                 MixerList = null;
@@ -109,7 +109,7 @@ namespace DrateRio
             // The graph is destroyed after the mixers, which frees every playable they created.
             if (Graph.IsValid()) { Graph.Destroy(); }
 
-            MorpherPlayer.OnDestory();
+            MorpherPlayer.OnDestroy();
         }
 
         /// <summary>
@@ -158,7 +158,7 @@ namespace DrateRio
             MixerList.Remove(layer);
             // The graph input stays connected and the input count does not shrink, so the index
             // can be taken again by AddNewLayer.
-            mixer.OnDestory();
+            mixer.OnDestroy();
 
             return true;
         }

@@ -152,7 +152,7 @@ namespace DrateRio
             }
         }
 
-        internal void OnDestory()
+        internal void OnDestroy()
         {
             // The layer-weight fade reads Datas and Param, so it stops before they are dropped; a
             // cross-fade of the clips keeps going until its own time runs out.
