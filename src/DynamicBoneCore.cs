@@ -274,7 +274,7 @@ namespace DrateRio
 				}
 				else
 				{
-					(dynamicBone as DynamicBoneColliderBaseAgent).Destroy();
+					dynamicBone.Destroy();
 					dynamicBone = null;
 				}
 			}
@@ -324,7 +324,7 @@ namespace DrateRio
 				}
 				else
 				{
-					(dynamicBone as DynamicBoneColliderBaseAgent).Destroy();
+					dynamicBone.Destroy();
 					dynamicBone = null;
 				}
 			}
@@ -581,7 +581,7 @@ namespace DrateRio
 			List<DynamicBoneAgent> agents = new List<DynamicBoneAgent>();
 
 			// Unlike hair, this collects every descendant whose name contains "BreastController".
-			Transform[] breasts = (datas as Component).transform.FindChildListBySubName("BreastController");
+			Transform[] breasts = datas.transform.FindChildListBySubName("BreastController");
 			if(breasts != null)
 			{
 				breasts.Foreach
@@ -618,10 +618,10 @@ namespace DrateRio
 			// The layout is chosen by finding exactly two "BreastAdjust" bones. That branch uses a
 			// slimmer torso and head and adds forearm capsules. Otherwise the torso and head are
 			// larger and there are no forearm capsules.
-			if((datas as Component).transform.FindChildListBySubName("BreastAdjust").Length == 2)
+			if(datas.transform.FindChildListBySubName("BreastAdjust").Length == 2)
 			{
 				// 体 - 腰(中央)
-				Transform spine0 = (datas as Component).transform.FindChildByName("Bip001 Spine");
+				Transform spine0 = datas.transform.FindChildByName("Bip001 Spine");
 				if(spine0 != null)
 				{
 					collider = spine0.AddDynamicBoneColliderCapsule();
@@ -638,7 +638,7 @@ namespace DrateRio
 				}
 
 				// 体 - 腰(上)
-				Transform spine1 = (datas as Component).transform.FindChildByName("Bip001 Spine1");
+				Transform spine1 = datas.transform.FindChildByName("Bip001 Spine1");
 				if(spine1 != null)
 				{
 					collider = spine1.AddDynamicBoneColliderCapsule();
@@ -655,7 +655,7 @@ namespace DrateRio
 
 
 				// 頭
-				Transform head = (datas as Component).transform.FindChildByName("Bip001 Head");
+				Transform head = datas.transform.FindChildByName("Bip001 Head");
 				if(head != null)
 				{
 					collider = head.AddDynamicBoneColliderCapsule();
@@ -671,7 +671,7 @@ namespace DrateRio
 
 
 				// 腕(左上)
-				Transform LeftArm0 = (datas as Component).transform.FindChildByName("Bip001 L UpperArm");
+				Transform LeftArm0 = datas.transform.FindChildByName("Bip001 L UpperArm");
 				if(LeftArm0 != null)
 				{
 					// Left and right arm capsules mirror each other only in Z (-0.01 and +0.01).
@@ -687,7 +687,7 @@ namespace DrateRio
 				}
 
 				// 腕(右上)
-				Transform RightArm0 = (datas as Component).transform.FindChildByName("Bip001 R UpperArm");
+				Transform RightArm0 = datas.transform.FindChildByName("Bip001 R UpperArm");
 				if(RightArm0 != null)
 				{
 					collider = RightArm0.AddDynamicBoneColliderCapsule();
@@ -702,7 +702,7 @@ namespace DrateRio
 				}
 
 				// 腕(左下)
-				Transform LeftArm1 = (datas as Component).transform.FindChildByName("Bip001 L Forearm");
+				Transform LeftArm1 = datas.transform.FindChildByName("Bip001 L Forearm");
 				if(LeftArm1 != null)
 				{
 					collider = LeftArm1.AddDynamicBoneColliderCapsule();
@@ -716,7 +716,7 @@ namespace DrateRio
 					colliders.Add(collider);
 				}
 				// 腕(右下)
-				Transform RightArm1 = (datas as Component).transform.FindChildByName("Bip001 R Forearm");
+				Transform RightArm1 = datas.transform.FindChildByName("Bip001 R Forearm");
 				if(RightArm1 != null)
 				{
 					collider = RightArm1.AddDynamicBoneColliderCapsule();
@@ -733,7 +733,7 @@ namespace DrateRio
 			else
 			{
 				// 体 - 腰(中央)
-				Transform spine0 = (datas as Component).transform.FindChildByName("Bip001 Spine");
+				Transform spine0 = datas.transform.FindChildByName("Bip001 Spine");
 				if(spine0 != null)
 				{
 					collider = spine0.AddDynamicBoneColliderCapsule();
@@ -748,7 +748,7 @@ namespace DrateRio
 				}
 
 				// 体 - 腰(上)
-				Transform spine1 = (datas as Component).transform.FindChildByName("Bip001 Spine1");
+				Transform spine1 = datas.transform.FindChildByName("Bip001 Spine1");
 				if(spine1 != null)
 				{
 					collider = spine1.AddDynamicBoneColliderCapsule();
@@ -763,7 +763,7 @@ namespace DrateRio
 				}
 
 				// 頭
-				Transform head = (datas as Component).transform.FindChildByName("Bip001 Head");
+				Transform head = datas.transform.FindChildByName("Bip001 Head");
 				if(head != null)
 				{
 					collider = head.AddDynamicBoneColliderCapsule();
@@ -779,7 +779,7 @@ namespace DrateRio
 
 
 				// 腕(左上)
-				Transform LeftArm0 = (datas as Component).transform.FindChildByName("Bip001 L UpperArm");
+				Transform LeftArm0 = datas.transform.FindChildByName("Bip001 L UpperArm");
 				if(LeftArm0 != null)
 				{
 					collider = LeftArm0.AddDynamicBoneColliderCapsule();
@@ -794,7 +794,7 @@ namespace DrateRio
 				}
 
 				// 腕(右上)
-				Transform RightArm0 = (datas as Component).transform.FindChildByName("Bip001 R UpperArm");
+				Transform RightArm0 = datas.transform.FindChildByName("Bip001 R UpperArm");
 				if(RightArm0 != null)
 				{
 					collider = RightArm0.AddDynamicBoneColliderCapsule();

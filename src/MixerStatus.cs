@@ -1,5 +1,3 @@
-using DrateRio;
-
 namespace DrateRio
 {
     /// <summary>

@@ -219,7 +219,7 @@ namespace DrateRio
             mixer.NowPlayable.SetTime(param.Speed >= 0f ? param.StartTime : param.EndTime);
             mixer.SetAnimationSpeed();
 
-            if (param.Skeleton != null) { datas.LayerMixer.SetLayerMaskFromAvatarMask((uint)(layer), param.Skeleton.AvatarMask); }
+            if (param.Skeleton != null) { datas.LayerMixer.SetLayerMaskFromAvatarMask((uint)layer, param.Skeleton.AvatarMask); }
 
 
             // Input 1 holds the outgoing clip and input 0 the incoming one; FadeAnimation moves

@@ -151,7 +151,6 @@ namespace DrateRio
             // Layer 0 is the base layer and can't be deleted.
             if (layer == 0) { return false; }
 
-            LayerMixer.GetInputCount();
             if (!MixerList.ContainsKey(layer)) { return false; }
 
             MotionMixer mixer = MixerList[layer];

@@ -183,7 +183,7 @@ namespace DrateRio
 
             if (Param.Skeleton != null)
             {
-                Datas.LayerMixer.SetLayerMaskFromAvatarMask((uint)(Param.Layer), Param.Skeleton.AvatarMask);
+                Datas.LayerMixer.SetLayerMaskFromAvatarMask((uint)Param.Layer, Param.Skeleton.AvatarMask);
             }
         }
 

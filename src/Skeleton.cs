@@ -45,14 +45,12 @@ namespace DrateRio
         public void SetSkeletonActive(SkeletonPart part, bool active = true)
         {
             // Relies on SkeletonPart sharing its numbering with AvatarMaskBodyPart.
-            int index = (int)part;
-            AvatarMask.SetHumanoidBodyPartActive((AvatarMaskBodyPart)index, active);
+            AvatarMask.SetHumanoidBodyPartActive((AvatarMaskBodyPart)part, active);
         }
 
         public bool GetSkeletonActive(SkeletonPart part)
         {
-            int index = (int)part;
-            return AvatarMask.GetHumanoidBodyPartActive((AvatarMaskBodyPart)index);
+            return AvatarMask.GetHumanoidBodyPartActive((AvatarMaskBodyPart)part);
         }
     }
 }
