@@ -260,31 +260,31 @@ namespace DrateRio
 				return null;
 			}
 
-			DynamicBoneColliderBaseAgent dynamicBone = GetDynamicBoneCollider(gameobject);
-			if(dynamicBone != null)
+			DynamicBoneColliderBaseAgent collider = GetDynamicBoneCollider(gameobject);
+			if(collider != null)
 			{
-                Type type = dynamicBone.GetType();
+                Type type = collider.GetType();
 
 				// An object keeps only one collider kind: a panel found here is destroyed and
 				// replaced by a capsule. Calling the capsule and panel versions on the same object
 				// swaps the kind each time.
 				if(type == typeof(DrateRio.DynamicBone.DynamicBoneCollider))
 				{
-					return dynamicBone as DynamicBoneColliderAgent;
+					return collider as DynamicBoneColliderAgent;
 				}
 				else
 				{
-					dynamicBone.Destroy();
-					dynamicBone = null;
+					collider.Destroy();
+					collider = null;
 				}
 			}
 
-			if(dynamicBone == null)
+			if(collider == null)
 			{
-				dynamicBone = gameobject.AddComponent<DrateRio.DynamicBone.DynamicBoneCollider>();
+				collider = gameobject.AddComponent<DrateRio.DynamicBone.DynamicBoneCollider>();
 			}
 
-			return dynamicBone as DynamicBoneColliderAgent;
+			return collider as DynamicBoneColliderAgent;
 		}
 
 		/// <summary>
@@ -311,30 +311,30 @@ namespace DrateRio
 				return null;
 			}
 
-			DynamicBoneColliderBaseAgent dynamicBone = GetDynamicBoneCollider(gameobject);
-			if(dynamicBone != null)
+			DynamicBoneColliderBaseAgent collider = GetDynamicBoneCollider(gameobject);
+			if(collider != null)
 			{
-				Type type = dynamicBone.GetType();
+				Type type = collider.GetType();
 
 				// This mirrors the capsule version: any other collider kind here is replaced by a
 				// panel.
 				if(type == typeof(DrateRio.DynamicBone.DynamicBoneColliderPanel))
 				{
-					return dynamicBone as DynamicBoneColliderPanelAgent;
+					return collider as DynamicBoneColliderPanelAgent;
 				}
 				else
 				{
-					dynamicBone.Destroy();
-					dynamicBone = null;
+					collider.Destroy();
+					collider = null;
 				}
 			}
 
-			if(dynamicBone == null)
+			if(collider == null)
 			{
-				dynamicBone = gameobject.AddComponent<DrateRio.DynamicBone.DynamicBoneColliderPanel>();
+				collider = gameobject.AddComponent<DrateRio.DynamicBone.DynamicBoneColliderPanel>();
 			}
 
-			return dynamicBone as DynamicBoneColliderPanelAgent;
+			return collider as DynamicBoneColliderPanelAgent;
 		}
 
 		/// <summary>
