@@ -12,7 +12,7 @@ namespace DrateRio
     public static class MotionCore
     {
         /// <summary>
-        /// .Init动画核心
+        /// Init动画核心
         /// </summary>
         /// <param name="datas">动画数据</param>
         public static void Init(MotionDatas datas)
