@@ -217,6 +217,7 @@ namespace DrateRio
             mixer.NowPlayable.SetApplyFootIK(false);
             // Negative speed plays backwards, so it starts at EndTime.
             mixer.NowPlayable.SetTime(param.Speed >= 0f ? param.StartTime : param.EndTime);
+            mixer.Status = MixerStatus.Playing;
             mixer.SetAnimationSpeed();
 
             if (param.Skeleton != null) { datas.LayerMixer.SetLayerMaskFromAvatarMask((uint)layer, param.Skeleton.AvatarMask); }

@@ -174,7 +174,7 @@ namespace DrateRio.Tests
         }
 
         [Fact]
-        public void PauseResumeStop_HoldAndRestartTimeAndAStoppedLayerStaysStopped()
+        public void PauseResumeStop_HoldAndRestartTimeAndAStoppedLayerStaysStoppedUntilPlay()
         {
             using Character character = Init();
             MotionDatas datas = character.Datas;
@@ -193,6 +193,12 @@ namespace DrateRio.Tests
             Frames(1);
             Assert.Equal(MixerStatus.Stop, datas.GetLayer(0).Status);
             Assert.Equal(0.25f, MotionCore.GetCurrentTime(datas, 0));
+
+            // Play without new parameters restarts the clip.
+            Assert.True(MotionCore.Play(datas, 0));
+            Frames(1);
+            Assert.Equal(0.25f, MotionCore.GetCurrentTime(datas, 0));
+            Assert.True(MotionCore.SetCurrentTime(datas, 0, 1f));
         }
 
         [Fact]
