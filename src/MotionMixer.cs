@@ -261,7 +261,7 @@ namespace DrateRio
             //获取当前层权重
             float weight = Datas.LayerMixer.GetInputWeight(Param.Layer);
             //当前布尔与预设切换值相同直接跳出
-            if (enable == (weight >= 1f)) { yield break; }
+            if (enable ? weight >= 1f : weight <= 0f) { yield break; }
 
             float waitTime = Time.time + duration;     
 

@@ -220,7 +220,7 @@ namespace DrateRio.Tests
         }
 
         [Fact]
-        public void UpperLayer_FadesInOnPlayAndOutOnStopUnderItsSkeletonMask()
+        public void UpperLayer_FadesInOnPlayAndOutOnStopEvenMidFadeUnderItsSkeletonMask()
         {
             using Character character = Init();
             MotionDatas datas = character.Datas;
@@ -241,6 +241,12 @@ namespace DrateRio.Tests
             Frames(1);
             Assert.Equal(0.5f, datas.LayerMixer.GetInputWeight(layer), 3);
             Frames(1);
+            Assert.Equal(0f, datas.LayerMixer.GetInputWeight(layer));
+            // Stopped halfway through the fade-in.
+            Play(datas, new MotionParam { Layer = layer, AnimationClip = Clip(2f), ExcessiveTime = 0.5f });
+            Frames(1);
+            MotionCore.Stop(datas, layer);
+            Frames(2);
             Assert.Equal(0f, datas.LayerMixer.GetInputWeight(layer));
         }
 
