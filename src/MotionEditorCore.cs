@@ -16,9 +16,8 @@ namespace DrateRio
         public static bool Init(MotionDatas datas)
         {
             if (datas == null) { return false; }
-            // Adds a new component on every call, so calling this again while one exists leaves
-            // two on the object.
-            datas.motionEditorIK = datas.gameObject.AddComponent<IK.MotionEditorIK>();
+            // Adds the component on the first call; a later call initialises the same one again.
+            if (!datas.motionEditorIK) { datas.motionEditorIK = datas.gameObject.AddComponent<IK.MotionEditorIK>(); }
             return datas.motionEditorIK.Init();
         }
 
